@@ -306,7 +306,8 @@ namespace UnityEngine
 			Time.time += deltaTime;
 			Input.held = keys;
 			var live = scene.ToList();
-			foreach (var b in Scripts(live).Where(b => !b.started))
+			var scripts = Scripts(live);
+			foreach (var b in scripts.Where(b => !b.started))
 			{
 				b.started = true;
 				Send(b, "Start");
@@ -330,24 +331,24 @@ namespace UnityEngine
 				}
 			touching = now;
 
-			Each(live, "Update");
+			Each(scripts, "Update");
 			var due = routines.FindAll(r => r.due < Time.time);
 			routines.RemoveAll(r => r.due < Time.time);
 			foreach (var r in due)
 				Resume(r.owner, r.routine);
-			Each(live, "LateUpdate");
+			Each(scripts, "LateUpdate");
 			GUI.drawn.Clear();
 			Event.current.type = keyDown ? EventType.KeyDown : EventType.Repaint;
-			Each(live, "OnGUI");
+			Each(scripts, "OnGUI");
 			scene.RemoveAll(g => g.destroyed);
 			routines.RemoveAll(r => r.owner.gameObject.destroyed);
 		}
 
 		static List<MonoBehaviour> Scripts(IEnumerable<GameObject> objects) => objects.SelectMany(g => g.components.OfType<MonoBehaviour>()).ToList();
 
-		static void Each(List<GameObject> live, string message)
+		static void Each(List<MonoBehaviour> scripts, string message)
 		{
-			foreach (var b in Scripts(live).Where(b => b.enabled))
+			foreach (var b in scripts.Where(b => b.enabled))
 				Send(b, message);
 		}
 
