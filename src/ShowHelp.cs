@@ -25,7 +25,9 @@ public class ShowHelp : MonoBehaviour
 	{
 		if(transform.gameObject.camera.enabled)
 		{
-			pressAnyKeyFlash+= Time.deltaTime;
+			// OnGUI runs for each event; time counts in the repaint alone, once a frame.
+			if(Event.current.type == EventType.Repaint)
+				pressAnyKeyFlash+= Time.deltaTime;
 			// Prompt is shown for about one second, then hidden for half a second, repeating.
 			if(pressAnyKeyShow) 
 			{

@@ -17,7 +17,7 @@ public class Player : MonoBehaviour
 		gamecontroller = GameObject.Find("GameController");
 	}
 	
-	void Update ()
+	void FixedUpdate ()
 	{	
 		Vector3 dir = new Vector3 (0, 0, 0);
 		dir.z = Input.GetAxis ("Vertical");
@@ -27,8 +27,8 @@ public class Player : MonoBehaviour
 
 	void OnCollisionEnter(Collision col)
 	{
-		// Hits count only while playing, so the menu ball cannot lose health.
-		if(col.gameObject.tag =="Obstacle" && playing)
+		// Hits count only while playing and alive: the menu ball cannot lose health, a burst one dies once.
+		if(col.gameObject.tag =="Obstacle" && playing && health > 0)
 		{
 			health -= 1;
 			

@@ -313,6 +313,7 @@ namespace UnityEngine
 				Send(b, "Start");
 			}
 
+			Each(scripts, "FixedUpdate");
 			foreach (var body in live.Select(g => g.rigidbody).Where(r => r != null))
 			{
 				body.velocity += (body.force + (body.useGravity ? Physics.gravity : Vector3.zero)) * deltaTime;
