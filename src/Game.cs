@@ -55,7 +55,7 @@ public class Game : MonoBehaviour
 				// Integer Random.Range excludes its max, so x and z fall in -3..2 and y in
 				// 16-84..16-35, that is -68..-19.
 				pos = new Vector3 (Random.Range(-3,3), 16+Random.Range(35,85)*-1, Random.Range(-3,3));
-				GameObject o = Instantiate(block1, pos, Random.rotation) as GameObject;
+				Instantiate(block1, pos, Random.rotation);
 			
 				i++;
 			}
@@ -75,7 +75,7 @@ public class Game : MonoBehaviour
 			{
 				Vector3 pos;
 				pos = new Vector3 (Random.Range(-8,8), 16+Random.Range(35,85)*-1, Random.Range(-6,6));
-				GameObject o = Instantiate(point, pos, Random.rotation) as GameObject;
+				Instantiate(point, pos, Random.rotation);
 				
 				i++;
 			}
