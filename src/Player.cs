@@ -19,7 +19,7 @@ public class Player : MonoBehaviour
 	
 	void FixedUpdate ()
 	{	
-		Vector3 dir = new Vector3 (0, 0, 0);
+		Vector3 dir = Vector3.zero;
 		dir.z = Input.GetAxis ("Vertical");
 		dir.x = Input.GetAxis ("Horizontal");
         transform.rigidbody.AddForce(dir * 10);

@@ -36,7 +36,7 @@ public class PointGibs : MonoBehaviour
 		if(comeHome)
 		{
 			// Velocity is zeroed so physics stops and homing alone moves the cube.
-			rigidbody.velocity = new Vector3 (0,0,0);
+			rigidbody.velocity = Vector3.zero;
 			try
 			{
 				// With the player destroyed, the lookup yields null and throws, which removes the
