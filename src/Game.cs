@@ -147,30 +147,30 @@ public class Game : MonoBehaviour
 				player.GetComponent<Player>().playing = true;
 				Camera.main.GetComponent<SmoothFollow>().target = player.transform;	
 			}
-			GUIStyle ss = new GUIStyle();
-			ss.normal.textColor=Color.blue;
-			ss.fontSize = 40;
-			GUI.Label(new Rect(0, 0, 100, 50), "Last Score: "+lastScore, ss);
-			GUI.Label(new Rect(0, 50, 100, 50), "High Score: "+highScore, ss);
+			GUIStyle menuStyle = new GUIStyle();
+			menuStyle.normal.textColor=Color.blue;
+			menuStyle.fontSize = 40;
+			GUI.Label(new Rect(0, 0, 100, 50), "Last Score: "+lastScore, menuStyle);
+			GUI.Label(new Rect(0, 50, 100, 50), "High Score: "+highScore, menuStyle);
 			break;
 		case States.playing:
-			GUIStyle sss = new GUIStyle();
+			GUIStyle scoreStyle = new GUIStyle();
 			if(score != lastScore)
 			{
-				sss.normal.textColor=Color.red;
-				sss.fontSize = 40;
+				scoreStyle.normal.textColor=Color.red;
+				scoreStyle.fontSize = 40;
 			}
 			// This always overrides the style set just above, so the score always draws blue.
-			sss.normal.textColor=Color.blue;
-			sss.fontSize = 40;
-			GUI.Label(new Rect(0, 0, 100, 50), "Score: "+score, sss);
-			GUIStyle ssss = new GUIStyle();
-			ssss.normal.textColor=Color.red;
-			ssss.fontSize = 40;		
+			scoreStyle.normal.textColor=Color.blue;
+			scoreStyle.fontSize = 40;
+			GUI.Label(new Rect(0, 0, 100, 50), "Score: "+score, scoreStyle);
+			GUIStyle healthStyle = new GUIStyle();
+			healthStyle.normal.textColor=Color.red;
+			healthStyle.fontSize = 40;		
 			// The player is destroyed on death while the state stays playing until Reset runs,
 			// hence the null check.
 			if(player != null)
-				GUI.Label(new Rect(420, 0, 100, 50), "Health: "+player.GetComponent<Player>().health, ssss);
+				GUI.Label(new Rect(420, 0, 100, 50), "Health: "+player.GetComponent<Player>().health, healthStyle);
 			break;
 		case States.reset:
 			Camera.main.transform.position = Vector3.Lerp (Camera.main.transform.position, cameraStartPos, 1);
